@@ -79,7 +79,8 @@ namespace AlvoDor
         /// <summary>
         /// The viewer gets "od" to show its open dialog, or the file followed by " ro" for
         /// read-only; with neither it starts with no arguments. A path with spaces must arrive
-        /// already quoted.
+        /// already quoted; its backslashes become the separator, since unquoted they would be read
+        /// as escapes where the separator is not one.
         /// </summary>
         public static void OpenTextEditor(bool openDialog = false, string file = null, bool readOnly = false)
         {
@@ -90,7 +91,7 @@ namespace AlvoDor
             }
             else if( file != null )
             {
-                cmdLine = file;
+                cmdLine = file.Replace('\\', Path.DirectorySeparatorChar);
                 if( readOnly )
                     cmdLine += " ro";
             }
@@ -160,11 +161,12 @@ namespace AlvoDor
             }
             // ngspice.exe also gets the control file kept beside it, and every quote is dropped
             // from the arguments, so paths containing spaces split into separate arguments for
-            // that engine.
+            // that engine; unquoted, a backslash would be read as an escape where the separator is
+            // not one, so backslashes become the separator.
             if (SpiceEngine.Contains(@"ngspice.exe"))
             {
                 spiceEngineParam += " " + SpiceEngine.Replace("ngspice.exe", "mycontrolsect.txt");
-                spiceEngineParam = spiceEngineParam.Replace("\"", "");
+                spiceEngineParam = spiceEngineParam.Replace("\"", "").Replace('\\', Path.DirectorySeparatorChar);
             }
             // OutputHandler appends to this buffer from the redirected streams, so it must be
             // empty before the new process starts.

@@ -212,15 +212,15 @@ namespace AlvoDor.Ftp
 				ReloadWorker.RunWorkerAsync(reload);
 			}
 			else {
-				if (System.IO.File.Exists(file.Name) && MessageBox.Show("File already exists, overwrite?", "Overwrite?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
-					return;
-				StatusLabel.Text = "Downloading file...";
 				// In REMOTE format the constructor never loads a local directory, so
 				// WorkingDirectory is still null here and downloads go to
 				// Package.ApplicationDirectory.
 				if (WorkingDirectory == null) {
 					WorkingDirectory = new LocalDirectory(Package.ApplicationDirectory);
 				}
+				if (System.IO.File.Exists(WorkingDirectory.Name + @"\" + file.Name) && MessageBox.Show("File already exists, overwrite?", "Overwrite?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+					return;
+				StatusLabel.Text = "Downloading file...";
 				var download = new Download(file.Path, file.Name, WorkingDirectory.Name);
 				DownloadWorker.RunWorkerAsync(download);
 			}
@@ -288,26 +288,20 @@ namespace AlvoDor.Ftp
 
 		/// <summary>
 		/// Called when the back button is pressed
-		/// Also sends the reload request to the reload worker
 		/// </summary>
 		private void ButtonBackFtp_Click(object sender, EventArgs e)
 		{
-			StatusLabel.Text = "Loading directory...";
 			FtpClient.Back();
-			var reload = new Reload(FtpClient.GetWorkingDirectory().Path);
-			ReloadWorker.RunWorkerAsync(reload);
+			ShowCurrentDir();
 		}
 
 		/// <summary>
 		/// Called when the forward button is pressed
-		/// Also sends the reload request to the reload worker
 		/// </summary>
 		private void ButtonForwardFtp_Click(object sender, EventArgs e)
 		{
-			StatusLabel.Text = "Loading directory...";
 			FtpClient.Forward();
-			var reload = new Reload(FtpClient.GetWorkingDirectory().Path);
-			ReloadWorker.RunWorkerAsync(reload);
+			ShowCurrentDir();
 		}
 
 		/// <summary>
@@ -406,7 +400,7 @@ namespace AlvoDor.Ftp
 			}
 
 			// Every successful call clears Future and pushes the previous directory onto History,
-			// including refreshes and the calls from the back and forward handlers.
+			// including refreshes.
 			Future.Clear();
 			if (WorkingDirectory != null) {
 				History.Push(WorkingDirectory);
@@ -420,14 +414,14 @@ namespace AlvoDor.Ftp
 			string[] files = System.IO.Directory.GetFiles(dir);
 
 			foreach (var thisDir in dirs) {
-				// Keeps the part after the last backslash, e.g. "C:\scripts\sub" gives "sub". With
-				// no backslash, LastIndexOf returns -1 and the whole string is kept.
-				int last = thisDir.LastIndexOf('\\');
+				// Keeps the part after the last separator, e.g. "C:\scripts\sub" gives "sub". With
+				// no separator, LastIndexOf returns -1 and the whole string is kept.
+				int last = thisDir.LastIndexOf(Path.DirectorySeparatorChar);
 				string thedir = thisDir.Substring(last + 1);
 				WorkingDirectory.Files.Add(thedir, new LocalFile(thedir, true));
 			}
 			foreach (var thisFile in files) {
-				int last = thisFile.LastIndexOf('\\');
+				int last = thisFile.LastIndexOf(Path.DirectorySeparatorChar);
 				string thefile = thisFile.Substring(last + 1);
 				WorkingDirectory.Files.Add(thefile, new LocalFile(thefile, false));
 			}
@@ -468,7 +462,7 @@ namespace AlvoDor.Ftp
 			Future.Push(WorkingDirectory);
 			WorkingDirectory = History.Pop();
 
-			ChangeLocalDirectory(WorkingDirectory.Name);
+			DirectoryBoxLocal.Text = WorkingDirectory.Name;
 			LoadLocalDirectory();
 		}
 
@@ -478,7 +472,7 @@ namespace AlvoDor.Ftp
 			History.Push(WorkingDirectory);
 			WorkingDirectory = Future.Pop();
 
-			ChangeLocalDirectory(WorkingDirectory.Name);
+			DirectoryBoxLocal.Text = WorkingDirectory.Name;
 			LoadLocalDirectory();
 		}
 

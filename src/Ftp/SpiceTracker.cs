@@ -64,7 +64,8 @@ namespace AlvoDor.Ftp
             // Caches one listing per remote path, so several tracked files in the same folder cost
             // a single ListFiles call.
             Dictionary<string, Directory> directories = new Dictionary<string, Directory>();
-            foreach (File file in FilesToTrack)
+            // Iterates over a copy because a fetched file's entry is replaced by the server's File.
+            foreach (File file in new List<File>(FilesToTrack))
             {
                 Directory dir = null;
                 if (directories.ContainsKey(file.Path)){
@@ -80,11 +81,12 @@ namespace AlvoDor.Ftp
                 }
                 // Files missing on the server are skipped, not untracked; any differing Modified
                 // value, older or newer, counts as an update.
-                if(dir.Files[file.Name]!=null)
+                if(dir.Files.ContainsKey(file.Name))
                 if (!dir.Files[file.Name].Modified.Equals(file.Modified))
                 {
                     trigger = true;
                     FtpClient.Download(file.Path, file.Name, Package.ApplicationDirectory);
+                    if(FtpClient.LastOperation) FilesToTrack[FilesToTrack.IndexOf(file)] = dir.Files[file.Name];
                     // The engine only runs when the download reported success through
                     // LastOperation.
                     if(FtpClient.LastOperation) RunOnFile(Package.ApplicationDirectory + "\\" + file.Name);
