@@ -13,7 +13,7 @@ namespace AlvoDor.Tests
 
         public BrowserTests()
         {
-            Env.ClearLogs();
+            Env.Begin();
             Env.Write(Dir, "top.cir", Env.Rc);
             Directory.CreateDirectory(Env.Folder(Dir, "sub") + "\\deep");
             Env.Write(Dir + "\\sub", "inner.cir", Env.Rc);

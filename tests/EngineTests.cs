@@ -13,7 +13,7 @@ namespace AlvoDor.Tests
 
         public EngineTests()
         {
-            Env.ClearLogs();
+            Env.Begin();
             Package.SpiceEngine = Package.SpiceNgExe;
             Package.OpenPlotter = true;
         }

@@ -16,7 +16,7 @@ namespace AlvoDor.Tests
 
         public RemoteTests()
         {
-            Env.ClearLogs();
+            Env.Begin();
             if (Directory.Exists(Jobs))
                 Directory.Delete(Jobs, true);
             Directory.CreateDirectory(Jobs + "/sub");
@@ -151,7 +151,7 @@ namespace AlvoDor.Tests
             Open(form, "jobs");
             Env.Activate(form, "FileViewFtp", "a.cir");
             Env.WaitFor(() => form.IsDisposed, "the browser to close");
-            Assert.True(Application.OpenForms.OfType<RunningDialog>().Any(dialog => dialog.Visible));
+            Assert.Contains(Application.OpenForms.OfType<RunningDialog>(), dialog => dialog.Visible);
             Env.WaitForLog("TorteTixPlotter", "plot " + Package.ApplicationDirectory.Replace('\\', '/') + "/a.raw");
             Env.WaitFor(() => !Application.OpenForms.OfType<RunningDialog>().Any(), "the run to end");
         }

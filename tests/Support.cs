@@ -102,6 +102,7 @@ namespace AlvoDor.Tests
         {
             var said = new List<string>();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            Timers.Add(timer);
             timer.Tick += (s, e) =>
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
@@ -128,6 +129,16 @@ namespace AlvoDor.Tests
         {
             string log = Install + viewer + ".log";
             return File.Exists(log) ? File.ReadAllText(log) : "";
+        }
+
+        private static readonly List<System.Windows.Forms.Timer> Timers = new List<System.Windows.Forms.Timer>();
+
+        /// <summary>Starts a test: no window watched for an earlier test, no viewer logs.</summary>
+        public static void Begin()
+        {
+            Timers.ForEach(timer => timer.Stop());
+            Timers.Clear();
+            ClearLogs();
         }
 
         public static void ClearLogs()
