@@ -23,21 +23,20 @@ namespace AlvoDor.Tests
         public void StartRunsUntilTheRunningDialogTheBrowserOpenedHasClosed()
         {
             bool localOnly = false, runningAfterBrowserClosed = false;
-            FtpForm browser = null;
             Env.OnWindow("FtpForm", form =>
             {
-                browser = (FtpForm)form;
                 var panes = (SplitContainer)Env.Get(form, "Container");
                 localOnly = panes.Panel1Collapsed && !panes.Panel2Collapsed;
-                browser.ChangeLocalDirectory(Dir);
+                ((FtpForm)form).ChangeLocalDirectory(Dir);
                 Env.Activate(form, "FileViewLocal", "top.cir");
+                runningAfterBrowserClosed = form.IsDisposed && Application.OpenForms.OfType<RunningDialog>().Any(dialog => dialog.Visible);
             });
-            Env.OnWindow("RunningDialog", dialog => runningAfterBrowserClosed = browser.IsDisposed);
 
             typeof(FtpForm).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "LOCAL" } });
 
             Assert.True(localOnly);
             Assert.True(runningAfterBrowserClosed);
+            Assert.DoesNotContain(Application.OpenForms.OfType<RunningDialog>(), dialog => dialog.Visible);
             Env.WaitForLog("TorteTixPlotter", "plot " + Dir.Replace('\\', '/') + "/top.raw");
         }
 
