@@ -15,6 +15,10 @@ namespace AlvoDor
         {
             FtpFormFormat format = args.Length > 0 ? (FtpFormFormat)Enum.Parse(typeof(FtpFormFormat), args[0], true) : FtpFormFormat.BOTH;
             Application.EnableVisualStyles();
+            // Under Mono a list view still handles the mouse after a double-click has closed its
+            // window; such errors are written out and the program goes on, as a user may choose
+            // on Windows.
+            Application.ThreadException += (sender, e) => Console.WriteLine(e.Exception);
             FtpForm browser = new FtpForm(format);
             browser.FormClosed += LastWindowClosed;
             browser.Show();
