@@ -8,7 +8,7 @@
 #   ls ["PATH"]  |  get "REMOTE/PATH/NAME" "LOCALDIR\"
 # It writes the XML log that FtpClient reads at PATH and exits 0 on success, 1 on any failure.
 # Host keys it has accepted are kept in known_hosts beside it.
-import os, re, shlex, stat, sys
+import os, re, shlex, shutil, stat, sys
 from datetime import datetime, timezone
 from xml.sax.saxutils import quoteattr, escape
 import paramiko
@@ -69,7 +69,9 @@ def run(command, sftp):
             quoteattr(path), "".join(entries))
     if words and words[0] == "get" and len(words) == 3:
         target = os.path.join(words[2], os.path.basename(words[1]))
-        sftp.get(words[1], target)
+        with sftp.open(words[1], "rb") as remote:  # a remote file that can't be read leaves no local file
+            with open(target, "wb") as out:
+                shutil.copyfileobj(remote, out)
         return '<download><filename value=%s /><destination value=%s /><result success="true" /></download>' % (
             quoteattr(words[1]), quoteattr(target))
     raise Exception("Unknown command '%s'." % command)

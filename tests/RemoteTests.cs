@@ -135,6 +135,7 @@ namespace AlvoDor.Tests
             Env.Activate(form, "FileViewFtp", "a.cir");
             Env.WaitForLog("TorteTixText", "show " + Local.Replace('\\', '/') + "/a.cir editable");
             Assert.Equal(Env.Rc, File.ReadAllText(Local + "/a.cir"));
+            Assert.Contains("a.cir", Env.Names(form, "FileViewLocal"));
 
             File.WriteAllText(Jobs + "/a.cir", "changed");
             var said = Env.Answer(DialogResult.No);

@@ -160,7 +160,7 @@ namespace AlvoDor.Ftp
 			//e.Result has a string containing the name of the file that was downloaded
 
 			if (Format == FtpFormFormat.BOTH) {
-				LoadLocalDirectory();
+				ChangeLocalDirectory(WorkingDirectory.Name);
 			}
 			string path = '"' + WorkingDirectory.Name + @"\" + e.Result + '"';
 			TempFiles.Add(path);
