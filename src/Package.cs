@@ -30,6 +30,8 @@ namespace AlvoDor
 
         // Stores output from the simulation engine
         public static string SpiceEngineOutput;
+        // The engine's two output streams are read on separate threads, so appends take this lock.
+        private static readonly object OutputLock = new object();
 
         public static readonly RunningDialog RunningDialog = new RunningDialog();
 
@@ -159,14 +161,11 @@ namespace AlvoDor
             {
                 spiceEngineParam += " \"" + fullpath + "\"";
             }
-            // ngspice.exe also gets the control file kept beside it, and every quote is dropped
-            // from the arguments, so paths containing spaces split into separate arguments for
-            // that engine; unquoted, a backslash would be read as an escape where the separator is
-            // not one, so backslashes become the separator.
+            // ngspice.exe also gets the control file kept beside it, quoted like the other paths so
+            // that a path containing spaces stays one argument.
             if (SpiceEngine.Contains(@"ngspice.exe"))
             {
-                spiceEngineParam += " " + SpiceEngine.Replace("ngspice.exe", "mycontrolsect.txt");
-                spiceEngineParam = spiceEngineParam.Replace("\"", "").Replace('\\', Path.DirectorySeparatorChar);
+                spiceEngineParam += " \"" + SpiceEngine.Replace("ngspice.exe", "mycontrolsect.txt") + "\"";
             }
             // OutputHandler appends to this buffer from the redirected streams, so it must be
             // empty before the new process starts.
@@ -223,11 +222,15 @@ namespace AlvoDor
                             // taken now can be opened by the plotter or viewer.
                             WinThread.SuspendProcess(processSpice3.Id);
 
-                            // custom code to intermediate open plotter
+                            // custom code to intermediate open plotter, once the engine has begun
+                            // the raw file
                             string dest = plotterFile.Substring(1, plotterFile.LastIndexOf(".")) + "x";
-                            File.Copy(plotterFile.Substring(1, plotterFile.Length - 2), dest, true);
-                            if (openPlotter) LaunchPlotter("\"" + dest + "\"");
-                            if (showRawfile) ShowRawfile("\"" + dest + "\"");
+                            if (File.Exists(plotterFile.Substring(1, plotterFile.Length - 2)))
+                            {
+                                File.Copy(plotterFile.Substring(1, plotterFile.Length - 2), dest, true);
+                                if (openPlotter) LaunchPlotter("\"" + dest + "\"");
+                                if (showRawfile) ShowRawfile("\"" + dest + "\"");
+                            }
 
                         } // Check if the resume command is received
                         else if (worker.ResumePending)
@@ -252,6 +255,8 @@ namespace AlvoDor
                         // Do not check the status too frequently, execute check every 500 milliseconds
                         System.Threading.Thread.Sleep(500);
                     }
+                    // HasExited can come before the last output lines are read; this waits for them.
+                    processSpice3.WaitForExit();
                 }
                 // ExitCode is only valid after exit; on the blocking path WaitForExit guarantees
                 // that, and on the polling path the loop only breaks once HasExited is true.
@@ -344,7 +349,8 @@ namespace AlvoDor
             {
                 // Blank lines are dropped, and the string grows by concatenation, so cost rises
                 // with output size.
-                SpiceEngineOutput += outLine.Data + Environment.NewLine;
+                lock (OutputLock)
+                    SpiceEngineOutput += outLine.Data + Environment.NewLine;
             }
         }
 

@@ -9,7 +9,7 @@ namespace AlvoDor
 
 	/// <summary>
 	/// Pauses or resumes a whole process by suspending or resuming each of its threads through
-	/// kernel32; thread handles from OpenThread are never closed.
+	/// kernel32; each thread handle from OpenThread is closed once used.
 	/// </summary>
 	public class WinThread
 	{
@@ -21,6 +21,9 @@ namespace AlvoDor
 
 		[DllImport("kernel32.dll")]
 		private static extern int ResumeThread(IntPtr hThread);
+
+		[DllImport("kernel32.dll")]
+		private static extern bool CloseHandle(IntPtr hObject);
 
 		/// <summary>
 		/// Must be paired with ResumeProcess, since suspend counts accumulate per thread; threads
@@ -39,12 +42,12 @@ namespace AlvoDor
 
 				if (pOpenThread == IntPtr.Zero)
 				{
-					// The first thread that cannot be opened ends the loop, so later threads stay
-					// in their current state.
-					break;
+					// A thread that cannot be opened, such as one that has just exited, is skipped.
+					continue;
 				}
 
 				SuspendThread(pOpenThread);
+				CloseHandle(pOpenThread);
 			}
 		}
 
@@ -61,10 +64,11 @@ namespace AlvoDor
 
 				if (pOpenThread == IntPtr.Zero)
 				{
-					break;
+					continue;
 				}
 
 				ResumeThread(pOpenThread);
+				CloseHandle(pOpenThread);
 			}
 		}
 	}

@@ -161,16 +161,18 @@ namespace AlvoDor.Tests
         public void EachEngineGetsItsOwnArguments()
         {
             string log = Package.ApplicationDirectory + "\\spiceng.log";
-            string netlist = Env.Write(Dir, "rc.cir", Env.Rc);
+            // A folder name with a space must reach every engine as one argument.
+            string dir = Env.Folder("/tmp", "tortetix engine");
+            string netlist = Env.Write(dir, "rc.cir", Env.Rc);
             Package.OpenPlotter = false;
             var errors = Env.OnWindow("ErrorDialog", dialog => dialog.Close());
             foreach (string engine in new[] { Package.Spice3f5Exe, Package.SpiceNgExe, Package.SpiceNgOriginalExe })
             {
                 File.Delete(log);
-                File.Delete(Dir + "/rc.raw");
+                File.Delete(dir + "/rc.raw");
                 Package.SpiceEngine = engine;
                 Package.RunEngine(netlist);
-                Assert.True(File.Exists(Dir + "/rc.raw"), engine);
+                Assert.True(File.Exists(dir + "/rc.raw"), engine);
                 // The Spice3f5-mode engine gets no -o, so its output comes back to the program.
                 bool spice3f5 = engine == Package.Spice3f5Exe;
                 Assert.Equal(spice3f5, Package.SpiceEngineOutput.Contains("Circuit: rc test"));

@@ -121,6 +121,8 @@ namespace AlvoDor.Tests
             Env.Call(form, "DirectoryBox_KeyDown", null, new KeyEventArgs(Keys.Return));
             Env.WaitFor(() => Env.Names(form, "FileViewFtp").Contains("b.cir"), "the typed folder");
             File.WriteAllText(Jobs + "/sub/c.cir", Env.Rc);
+            // A second click while the first reload runs is let go.
+            Env.Call(form, "ButtonRefresh_Click", null, null);
             Env.Call(form, "ButtonRefresh_Click", null, null);
             Env.WaitFor(() => Env.Names(form, "FileViewFtp").Contains("c.cir"), "the refreshed list");
             form.Close();

@@ -91,6 +91,10 @@ namespace AlvoDor.Ftp
             Server = null;
             Username = null;
             Password = null;
+            // The next sign-in may be to another server, so this one's folders are forgotten.
+            WorkingDir = null;
+            History.Clear();
+            Future.Clear();
         }
 
         public static bool HasHistory()
@@ -180,8 +184,8 @@ namespace AlvoDor.Ftp
             // Update history and the current working directory
             if (WorkingDir != null)
             {
-                // The previous directory is pushed before the listing is known to succeed, so a
-                // failed listing still adds a history entry and leaves an empty WorkingDir.
+                // The previous directory is pushed before the listing is known to succeed; a
+                // failed listing takes it back below.
                 History.Push(WorkingDir);
             }
             WorkingDir = new Directory();
@@ -206,6 +210,8 @@ namespace AlvoDor.Ftp
             if (result != 0)
             {
                 LastOperation = false;
+                // The directory shown before the failed listing stays the working one.
+                WorkingDir = History.Count > 0 ? History.Pop() : null;
 
                 StringBuilder sb = new StringBuilder(
                     "Error connecting to FTP server.\nYou may need to reconnect.\n\n");
@@ -311,7 +317,9 @@ namespace AlvoDor.Ftp
             // would otherwise block both processes.
             LastOutput = ftp.StandardOutput.ReadToEnd();
             ftp.WaitForExit();
-            return ftp.ExitCode;
+            int exitCode = ftp.ExitCode;
+            ftp.Dispose();
+            return exitCode;
         }
 
         // Much like Run, but explicitly states the key fingerprint
@@ -370,7 +378,9 @@ namespace AlvoDor.Ftp
 
             ftp.StandardOutput.ReadToEnd();
             ftp.WaitForExit();
-            return ftp.ExitCode;
+            int exitCode = ftp.ExitCode;
+            ftp.Dispose();
+            return exitCode;
 
         }
     }

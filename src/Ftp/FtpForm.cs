@@ -188,6 +188,9 @@ namespace AlvoDor.Ftp
 
 		private void ButtonConnect_Click(object sender, EventArgs e)
 		{
+			// The worker runs one job at a time, so a click while it is busy does nothing.
+			if (ReloadWorker.IsBusy)
+				return;
 			ConnectForm form = new ConnectForm();
 			if (form.ShowDialog() == DialogResult.OK) {
 				StatusLabel.Text = "Connecting...";
@@ -207,6 +210,8 @@ namespace AlvoDor.Ftp
 			File file = FtpClient.GetWorkingDirectory().Files[fileName];
 
 			if (file.IsDir) {
+				if (ReloadWorker.IsBusy)
+					return;
 				StatusLabel.Text = "Loading directory...";
 				var reload = new Reload(file.Path + '/' + file.Name);
 				ReloadWorker.RunWorkerAsync(reload);
@@ -218,6 +223,8 @@ namespace AlvoDor.Ftp
 				if (WorkingDirectory == null) {
 					WorkingDirectory = new LocalDirectory(Package.ApplicationDirectory);
 				}
+				if (DownloadWorker.IsBusy)
+					return;
 				if (System.IO.File.Exists(WorkingDirectory.Name + @"\" + file.Name) && MessageBox.Show("File already exists, overwrite?", "Overwrite?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
 					return;
 				StatusLabel.Text = "Downloading file...";
@@ -262,6 +269,8 @@ namespace AlvoDor.Ftp
 
 		private void ButtonRefresh_Click(object sender, EventArgs e)
 		{
+			if (ReloadWorker.IsBusy)
+				return;
 			StatusLabel.Text = "Reloading directory...";
 			var reload = new Reload(DirectoryBoxFtp.Text);
 			ReloadWorker.RunWorkerAsync(reload);
@@ -269,7 +278,7 @@ namespace AlvoDor.Ftp
 
 		private void DirectoryBox_KeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.KeyCode == Keys.Return) {
+			if (e.KeyCode == Keys.Return && !ReloadWorker.IsBusy) {
 				//check if the text box contains a valid directory, if so, change to it
 
 				StatusLabel.Text = "Loading directory...";

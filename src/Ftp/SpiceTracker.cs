@@ -74,9 +74,9 @@ namespace AlvoDor.Ftp
                 else
                 {
                     // ListFiles changes the client's working directory, and GetWorkingDirectory
-                    // must follow it to read that listing.
-                    FtpClient.ListFiles(file.Path);
-                    dir = FtpClient.GetWorkingDirectory();
+                    // must follow it to read that listing; a folder that cannot be listed counts
+                    // as empty.
+                    dir = FtpClient.ListFiles(file.Path) ? FtpClient.GetWorkingDirectory() : new Directory();
                     directories.Add(file.Path, dir);
                 }
                 // Files missing on the server are skipped, not untracked; any differing Modified
