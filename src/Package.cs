@@ -225,9 +225,10 @@ namespace AlvoDor
                             // custom code to intermediate open plotter, once the engine has begun
                             // the raw file
                             string dest = plotterFile.Substring(1, plotterFile.LastIndexOf(".")) + "x";
-                            if (File.Exists(plotterFile.Substring(1, plotterFile.Length - 2)))
+                            string raw = plotterFile.Substring(1, plotterFile.Length - 2);
+                            if (File.Exists(raw))
                             {
-                                File.Copy(plotterFile.Substring(1, plotterFile.Length - 2), dest, true);
+                                File.Copy(raw, dest, true);
                                 if (openPlotter) LaunchPlotter("\"" + dest + "\"");
                                 if (showRawfile) ShowRawfile("\"" + dest + "\"");
                             }
