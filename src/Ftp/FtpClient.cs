@@ -336,17 +336,17 @@ namespace AlvoDor.Ftp
             {
                 return -1;
             }
-            string Str = LastOutput.Substring(start + Prefix.Length);
-            int end = Str.IndexOf("\r\n");
+            string fingerprint = LastOutput.Substring(start + Prefix.Length);
+            int end = fingerprint.IndexOf("\r\n");
             if (end < 0)
             {
                 return -1;
             }
-            Str = Str.Substring(0, end);
+            fingerprint = fingerprint.Substring(0, end);
 
             // Let the user confirm the unknown key before trusting it
             if (MessageBox.Show(
-                    "The server's key fingerprint is:\n" + Str + "\n\nDo you trust this server?",
+                    "The server's key fingerprint is:\n" + fingerprint + "\n\nDo you trust this server?",
                     "Unknown server", MessageBoxButtons.YesNo) != DialogResult.Yes)
             {
                 return -1;
@@ -371,7 +371,7 @@ namespace AlvoDor.Ftp
             // Passing the confirmed fingerprint as the host key lets the tool accept the server
             // without prompting.
             ftp.StandardInput.WriteLine("open sftp://" + Username
-                                        + "@" + Server + " -hostkey=\"" + Str + "\"");
+                                        + "@" + Server + " -hostkey=\"" + fingerprint + "\"");
             ftp.StandardInput.WriteLine(Password);
             ftp.StandardInput.WriteLine(command);
             ftp.StandardInput.Close();
