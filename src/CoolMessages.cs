@@ -37,7 +37,7 @@ namespace AlvoDor
                 throw new ArgumentException("Message length is too long.");
             }
 
-            return string.Format("{0}{1}", (int)type, message);
+            return string.Format("{0}{1}", type, message);
         }
 
         public static string GenOpenMessage(string file)
@@ -47,8 +47,8 @@ namespace AlvoDor
                 throw new ArgumentException("File path length is too long");
             }
 
-            // The code 12 is fixed, so the result is "12" followed by the path.
-            return string.Format("{0}{1}", 12, file);
+            // The result is the number of MSG_OPEN_FILE, "12", followed by the path.
+            return string.Format("{0}{1}", (int)MessageType.MSG_OPEN_FILE, file);
         }
 
         public static string GenReloadMessage()
