@@ -119,8 +119,7 @@ namespace AlvoDor
             // bare name runs in the current directory.
             if (file.Contains("\\"))
             {
-                string fullPath = file;
-                RunEngine(fullPath.Substring(0, fullPath.LastIndexOf("\\")), fullPath.Substring(fullPath.LastIndexOf("\\") + 1), worker, sender, openPlotter, showRawfile, showLogfile, Measurefile);
+                RunEngine(file.Substring(0, file.LastIndexOf("\\")), file.Substring(file.LastIndexOf("\\") + 1), worker, sender, openPlotter, showRawfile, showLogfile, Measurefile);
             }
             else
             {
